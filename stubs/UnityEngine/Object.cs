@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        internal string name;
+        public string name;
         internal bool destroyed;
 
         // As in Unity, a destroyed object compares equal to null.

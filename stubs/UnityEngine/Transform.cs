@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
-        internal Transform parent;
+        public Transform parent { get; private set; }
         internal readonly List<Transform> children = new List<Transform>();
         Vector3 localPosition;
         float localAngle;
