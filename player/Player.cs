@@ -29,13 +29,19 @@ public static class Player
                 Console.WriteLine("usage: frames vertical horizontal, e.g. 50 1 0 (vertical 1 speeds up, horizontal -1 turns left, 1 right)");
                 continue;
             }
-            Input.axes["Vertical"] = vertical;
-            Input.axes["Horizontal"] = horizontal;
-            for (int i = 0; i < frames; i++)
-            {
-                PlayerLoop.Step();
-            }
+            Run(frames, vertical, horizontal);
             Console.WriteLine(Status());
+        }
+    }
+
+    // Runs that many frames with the input axes held as given.
+    public static void Run(int frames, float vertical, float horizontal)
+    {
+        Input.axes["Vertical"] = vertical;
+        Input.axes["Horizontal"] = horizontal;
+        for (int i = 0; i < frames; i++)
+        {
+            PlayerLoop.Step();
         }
     }
 

@@ -21,15 +21,7 @@ public class JobTests
         Run(1);
     }
 
-    static void Run(int frames, float vertical = 0f, float horizontal = 0f)
-    {
-        Input.axes["Vertical"] = vertical;
-        Input.axes["Horizontal"] = horizontal;
-        for (int i = 0; i < frames; i++)
-        {
-            PlayerLoop.Step();
-        }
-    }
+    static void Run(int frames, float vertical = 0f, float horizontal = 0f) => Player.Run(frames, vertical, horizontal);
 
     static GameObject Spawn(string prefab, Vector3 position)
     {
