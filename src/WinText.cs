@@ -11,6 +11,11 @@ public class WinText : MonoBehaviour
 
     void Update()
     {
+        // The fish is gone once it dies; the scene restarts without it.
+        if (fish == null)
+        {
+            return;
+        }
         if (lm.gameFinished)
         {
             Vector3 desiredPos = fish.transform.position + new Vector3(10, 0, 0);
