@@ -91,7 +91,7 @@ public class BackgroundManager : MonoBehaviour
         // Throws if the prefab is missing under Resources/Background, since the cast result is
         // then null.
         GameObject newStar = Instantiate((GameObject)Resources.Load("Background/" + spawnName));
-        newStar.transform.position = LevelManager.GetRanomdPointOnRing(Camera.main.transform.position,innerSpawnRadius,CameraMovement.furthestDistance);
+        newStar.transform.position = LevelManager.GetRandomPointOnRing(Camera.main.transform.position,innerSpawnRadius,CameraMovement.furthestDistance);
         SpriteRenderer sr = newStar.GetComponent<SpriteRenderer>();
 
         int layer = Random.Range(0, numberOfLayers);

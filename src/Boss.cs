@@ -23,7 +23,7 @@ public class Boss : MonoBehaviour
         bullets = GameObject.Find("Bullets");
         // Each later boss sits on a wider ring, e.g. order 1 spawns 160 to 180 units from the
         // origin.
-        transform.position = LevelManager.GetRanomdPointOnRing(Vector3.zero, 80 * (orderOfBoss + 1), 90 * (orderOfBoss + 1));
+        transform.position = LevelManager.GetRandomPointOnRing(Vector3.zero, 80 * (orderOfBoss + 1), 90 * (orderOfBoss + 1));
     }
 
     void OnCollisionEnter2D(Collision2D collision)

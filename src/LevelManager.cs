@@ -65,7 +65,7 @@ public class LevelManager : MonoBehaviour
         SceneManager.LoadScene("SpaceScene");
     }
 
-    public static Vector3 GetRanomdPointOnRing(Vector3 center, float innerRadius, float outerRadius)
+    public static Vector3 GetRandomPointOnRing(Vector3 center, float innerRadius, float outerRadius)
     {
         Vector3 center3D = new Vector3(center.x,center.y,0f);
         // A random square point is normalised, so directions lean toward the diagonals instead of
@@ -80,7 +80,7 @@ public class LevelManager : MonoBehaviour
     {
         // Spawns in the outer quarter of the range, e.g. 60 to 80 units from the camera at the
         // default distance.
-        return GetRanomdPointOnRing(Camera.main.transform.position, CameraMovement.furthestDistance * 0.75f,CameraMovement.furthestDistance);
+        return GetRandomPointOnRing(Camera.main.transform.position, CameraMovement.furthestDistance * 0.75f,CameraMovement.furthestDistance);
     }
 
     void SpawnDebris()

@@ -45,7 +45,7 @@ public class RuleTests
     {
         for (int i = 0; i < 200; i++)
         {
-            Vector3 p = LevelManager.GetRanomdPointOnRing(new Vector3(5f, -3f, -10f), 60f, 80f);
+            Vector3 p = LevelManager.GetRandomPointOnRing(new Vector3(5f, -3f, -10f), 60f, 80f);
             float d = Vector3.Distance(p, new Vector3(5f, -3f));
             Assert.InRange(d, 60f, 80f);
             Assert.Equal(0f, p.z);
