@@ -65,7 +65,7 @@ public class BackgroundManager : MonoBehaviour
             BackgroundElement be = newLayer.AddComponent<BackgroundElement>();
             // zPos runs 0, 0.2 … 0.8 for five layers; it never reaches 1, so no layer is fully
             // pinned to the camera.
-            be.zPos = (float)i/ (float)numberOfLayers;
+            be.zPos = (float)i/ numberOfLayers;
             layers.Add(be);
         }
     }

@@ -57,7 +57,7 @@ public class Boss : MonoBehaviour
     {
         int numberOfBullets = 8;
         // 2π split evenly, so 8 bullets fire 45° apart in a full circle.
-        float angleBetweenBullets = 6.2831855f / (float)numberOfBullets;
+        float angleBetweenBullets = Mathf.PI * 2f / numberOfBullets;
         for (int i = 0; i < numberOfBullets; i++)
         {
             Vector3 dir = new Vector3(Mathf.Cos(angleBetweenBullets * i), Mathf.Sin(angleBetweenBullets * i), 0f);

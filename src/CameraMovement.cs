@@ -32,7 +32,7 @@ public class CameraMovement : MonoBehaviour
 
         // Maps 5 to 40 attached pieces onto 0 to 1; with unclamped lerps, counts above 40 keep
         // widening the zoom and the range.
-        float zoomStatus = Mathf.InverseLerp(5f, 40f, (float)fsa.childrenCount);
+        float zoomStatus = Mathf.InverseLerp(5f, 40f, fsa.childrenCount);
         float defaultSize = Mathf.LerpUnclamped(13f, 25f, zoomStatus);
 
         furthestDistance = Mathf.LerpUnclamped(80f, 130f, zoomStatus);
