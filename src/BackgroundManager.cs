@@ -61,7 +61,7 @@ public class BackgroundManager : MonoBehaviour
         {
             GameObject newLayer = new GameObject("Background Layer " + i);
             newLayer.transform.SetParent(backgroundContainer);
-            newLayer.transform.position = new Vector3();
+            newLayer.transform.position = Vector3.zero;
             BackgroundElement be = newLayer.AddComponent<BackgroundElement>();
             // zPos runs 0, 0.2 … 0.8 for five layers; it never reaches 1, so no layer is fully
             // pinned to the camera.
@@ -97,7 +97,7 @@ public class BackgroundManager : MonoBehaviour
         int layer = Random.Range(0, numberOfLayers);
         // Deeper layers and the random 0-9 offset push sprites further back; layer 2 with offset 3
         // gives -510. The constant -10 keeps every result below zero.
-        sr.sortingOrder = sr.sortingOrder = -Mathf.RoundToInt((layer + Random.Range(0,10)) * 100f) - 10;
+        sr.sortingOrder = -Mathf.RoundToInt((layer + Random.Range(0,10)) * 100f) - 10;
         // Parenting after the position is set keeps the world position, so the layer's later
         // parallax offset is applied on top of the spawn point.
         newStar.transform.SetParent(layers[layer].transform);

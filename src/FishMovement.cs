@@ -42,7 +42,7 @@ public class FishMovement : MonoBehaviour
 
         // Steering fades in as speed goes from 0 to 0.15, so a stopped fish cannot turn.
         float speedFade = Mathf.InverseLerp(0f, 0.15f, speed);
-        transform.Rotate(new Vector3(0, 0, 1), -xInput * Time.fixedDeltaTime * rotationSpeed * speedFade * rotationFactor);
+        transform.Rotate(Vector3.forward, -xInput * Time.fixedDeltaTime * rotationSpeed * speedFade * rotationFactor);
     }
 
     Vector3 GetDirection()
