@@ -9,12 +9,12 @@ public class Cannon : MonoBehaviour {
 
     void Start() {
         // Random start delay of 1 to 2 seconds keeps cannons from firing in sync.
-        var time = 1f + Random.Range(0f,1f);
-        var time2 = 0.7f;
+        var startDelay = 1f + Random.Range(0f,1f);
+        var repeatRate = 0.7f;
 
-        InvokeRepeating("StartAnimation", time, time2);
+        InvokeRepeating("StartAnimation", startDelay, repeatRate);
         // The shot trails its animation by 0.2 seconds, and both repeat every 0.7 seconds.
-        InvokeRepeating("FireGun", .2f+time,  time2);
+        InvokeRepeating("FireGun", .2f+startDelay,  repeatRate);
         bullets = GameObject.Find("Bullets");
     }
 

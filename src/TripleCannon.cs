@@ -7,11 +7,11 @@ public class TripleCannon : Cannon
     /// </summary>
     void Start()
     {
-        var time = 1f + Random.Range(0f, 1f);
-        var time2 = 0.7f;
+        var startDelay = 1f + Random.Range(0f, 1f);
+        var repeatRate = 0.7f;
 
-        InvokeRepeating("StartAnimation", time, time2);
-        InvokeRepeating("FireGun", .2f + time, time2);
+        InvokeRepeating("StartAnimation", startDelay, repeatRate);
+        InvokeRepeating("FireGun", .2f + startDelay, repeatRate);
         bullets = GameObject.Find("Bullets");
     }
 
