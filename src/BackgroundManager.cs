@@ -90,9 +90,9 @@ public class BackgroundManager : MonoBehaviour
     {
         // Throws if the prefab is missing under Resources/Background, since the cast result is
         // then null.
-        GameObject newStar = Instantiate((GameObject)Resources.Load("Background/" + spawnName));
-        newStar.transform.position = LevelManager.GetRandomPointOnRing(Camera.main.transform.position,innerSpawnRadius,CameraMovement.furthestDistance);
-        SpriteRenderer sr = newStar.GetComponent<SpriteRenderer>();
+        GameObject newObj = Instantiate((GameObject)Resources.Load("Background/" + spawnName));
+        newObj.transform.position = LevelManager.GetRandomPointOnRing(Camera.main.transform.position,innerSpawnRadius,CameraMovement.furthestDistance);
+        SpriteRenderer sr = newObj.GetComponent<SpriteRenderer>();
 
         int layer = Random.Range(0, numberOfLayers);
         // Deeper layers and the random 0-9 offset push sprites further back; layer 2 with offset 3
@@ -100,9 +100,9 @@ public class BackgroundManager : MonoBehaviour
         sr.sortingOrder = -Mathf.RoundToInt((layer + Random.Range(0,10)) * 100f) - 10;
         // Parenting after the position is set keeps the world position, so the layer's later
         // parallax offset is applied on top of the spawn point.
-        newStar.transform.SetParent(layers[layer].transform);
+        newObj.transform.SetParent(layers[layer].transform);
         sr.flipX = Random.value > 0.5f;
         sr.flipY = Random.value > 0.5f;
-        return newStar;
+        return newObj;
     }
 }

@@ -101,8 +101,8 @@ public class LevelManager : MonoBehaviour
             spawnables.Add("Blue_Cannon");
         }
 
-        int randomDebris = Random.Range(0, spawnables.Count);
-        GameObject newObj = SpawnObject(spawnables[randomDebris]);
+        int randomCannon = Random.Range(0, spawnables.Count);
+        GameObject newObj = SpawnObject(spawnables[randomCannon]);
         allCannons.Add(newObj);
     }
 
@@ -120,11 +120,11 @@ public class LevelManager : MonoBehaviour
 
     GameObject SpawnObject(string spawnName)
     {
-        GameObject newDebris = Instantiate((GameObject)Resources.Load(spawnName));
-        newDebris.transform.SetParent(levelContainer);
-        newDebris.transform.position = GetRandomPointOnScreen();
+        GameObject newObj = Instantiate((GameObject)Resources.Load(spawnName));
+        newObj.transform.SetParent(levelContainer);
+        newObj.transform.position = GetRandomPointOnScreen();
 
-        return newDebris;
+        return newObj;
     }
     // Update is called once per frame
     void Update()
