@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job (J1-J12 of the plan), through the player's own scenes and prefabs, then the rules
+// One test a job, through the player's own scenes and prefabs, then the rules
 // the jobs rest on.
 public class JobTests
 {
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_IntroVideoEndsInSpaceScene()
+    public void IntroVideoEndsInSpaceScene()
     {
         SceneManager.LoadScene("Intro");
         Run(140);
@@ -95,7 +95,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_FishTurnsOnlyWhenMovingSpeedsAlongItsFacingAndCoasts()
+    public void FishTurnsOnlyWhenMovingSpeedsAlongItsFacingAndCoasts()
     {
         Vector3 up = fish.transform.up, start = fish.transform.position;
         Run(20, 0f, 1f);
@@ -114,7 +114,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_TouchedPiecesStickToWhatTheyTouchCountAndMoveWithTheFish()
+    public void TouchedPiecesStickToWhatTheyTouchCountAndMoveWithTheFish()
     {
         (GameObject first, GameObject second) = Collect();
         Assert.Equal(3, fish.GetComponent<FishStickyAccumulation>().childrenCount);
@@ -129,7 +129,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_AnEngineBendsAndSpeedsTheFishAndRunsOnForwardInputOnly()
+    public void AnEngineBendsAndSpeedsTheFishAndRunsOnForwardInputOnly()
     {
         GameObject engine = Spawn("Engine", Ahead(1.9f));
         Run(1);
@@ -145,7 +145,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_CameraFollowsTheFishAndZoomsOutAsItGrows()
+    public void CameraFollowsTheFishAndZoomsOutAsItGrows()
     {
         for (int i = 0; i < 40; i++)
         {
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_FiveParallaxLayersHoldCloudsAndStarsThatAreRefilled()
+    public void FiveParallaxLayersHoldCloudsAndStarsThatAreRefilled()
     {
         List<BackgroundElement> layers = Under<BackgroundElement>(Object.FindObjectOfType<BackgroundManager>().backgroundContainer);
         Assert.Equal(new[] { 0f, 0.2f, 0.4f, 0.6f, 0.8f }, layers.ConvertAll(l => l.zPos));
@@ -186,7 +186,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_LevelKeepsItsObjectsInRangeAndReplacesWhatLeaves()
+    public void LevelKeepsItsObjectsInRangeAndReplacesWhatLeaves()
     {
         Transform level = lm.levelContainer;
         Assert.Equal(55, level.childCount);
@@ -204,7 +204,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_CannonsFireTheirColourAheadOnATimerAndBulletsFlyUntilContact()
+    public void CannonsFireTheirColourAheadOnATimerAndBulletsFlyUntilContact()
     {
         lm.numberOfCannons = 0;
         Under<Cannon>(lm.levelContainer).ForEach(c => Object.Destroy(c.gameObject));
@@ -229,7 +229,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_DeadlyContactTakesThePieceWithWhatHangsFromItAndTheFishsDeathRestarts()
+    public void DeadlyContactTakesThePieceWithWhatHangsFromItAndTheFishsDeathRestarts()
     {
         (GameObject piece, GameObject hanging) = Collect();
         GameObject deadly = Spawn("Debris_Meteor", piece.transform.position + Quaternion.Euler(0f, 0f, 90f) * fish.transform.up * 1.5f);
@@ -247,7 +247,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_BossesSitOnTheirRingsLoseHitPointsToDeadlyContactAndTheLastFiresAround()
+    public void BossesSitOnTheirRingsLoseHitPointsToDeadlyContactAndTheLastFiresAround()
     {
         Boss[] bosses = { lm.firstBoss, lm.secondBoss, lm.finalBoss };
         for (int i = 0; i < 3; i++)
@@ -275,7 +275,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_FallenBossesLightTheirItemsAndAllThreeWinTheGame()
+    public void FallenBossesLightTheirItemsAndAllThreeWinTheGame()
     {
         Kill(lm.firstBoss);
         Assert.Equal(1f, lm.firstBossItem.color.a);
@@ -293,7 +293,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_PointerTurnsTowardTheActiveBossAndHidesWhenNoneIsLeft()
+    public void PointerTurnsTowardTheActiveBossAndHidesWhenNoneIsLeft()
     {
         Transform pointer = fish.GetComponent<FishBossPointer>().pointer;
         AssertAlong(lm.firstBoss.transform.position - fish.transform.position, pointer.up);
